@@ -20,7 +20,7 @@ namespace FeatureCloMultiChannel
         /// The device takes exactly this many scenes per channel; shorter schedules are padded up
         /// to this count by AddScenes.
         /// </summary>
-        protected const int NUMBER_OF_SCENES = 16;
+        protected const int NUMBER_OF_SCENES = 8;
 
         /// <summary>
         /// Initializes a new instance of the <see cref="CloMultiChannelScript"/> class
@@ -141,7 +141,7 @@ namespace FeatureCloMultiChannel
 
         /// <summary>
         /// Pads the list to NUMBER_OF_SCENES by repeating the last scene. For example, three scenes
-        /// become sixteen, with scenes 4 through 16 copying scene 3. Lists already at or above the
+        /// become eight, with scenes 4 through 8 copying scene 3. Lists already at or above the
         /// count are left unchanged.
         /// </summary>
         private void AddScenes(List<CloScene> scenes)

@@ -9,8 +9,8 @@ namespace FeatureCloMultiChannel
     public static class CloMultiChannelViewModelInitializer
     {
         /// <summary>
-        /// The default dim level is used for a scene's DimLevel value even when the device reports
-        /// a different maximum power level.
+        /// The maximum, and so the default scene's, dim level when the device reports no maximum
+        /// power level.
         /// </summary>
         private const int DefaultDimLevel = 254;
         private const int DefaultTime = 65535;
@@ -67,16 +67,16 @@ namespace FeatureCloMultiChannel
             {
                 CLOScene scene = new CLOScene(model.StepValue, DefaultTime, maxOutputlevel);
                 scene.WorkingHours.Value = model.StepValue * sceneIndex;
-                scene.DimLevel.Value = DefaultDimLevel;
+                scene.DimLevel.Value = maxOutputlevel;
 
-                // The same scene instance is added to all six channels, so a change to one
-                // channel's scene shows in every channel.
+                // Each channel gets its own copy of the scene, so a change to one channel's scene
+                // stays in that channel.
                 model.ChannelOneSchedule.Parameters.Add(scene);
-                model.ChannelTwoSchedule.Parameters.Add(scene);
-                model.ChannelThreeSchedule.Parameters.Add(scene);
-                model.ChannelFourSchedule.Parameters.Add(scene);
-                model.ChannelFiveSchedule.Parameters.Add(scene);
-                model.ChannelSixSchedule.Parameters.Add(scene);
+                model.ChannelTwoSchedule.Parameters.Add((CLOScene)scene.Copy());
+                model.ChannelThreeSchedule.Parameters.Add((CLOScene)scene.Copy());
+                model.ChannelFourSchedule.Parameters.Add((CLOScene)scene.Copy());
+                model.ChannelFiveSchedule.Parameters.Add((CLOScene)scene.Copy());
+                model.ChannelSixSchedule.Parameters.Add((CLOScene)scene.Copy());
             }
         }
     }

@@ -97,7 +97,7 @@ namespace FeatureCloMultiChannel
         {
             byte data = message.Data[0];
             // Only the value 1 counts as enabled, so any other byte reads as disabled.
-            FeatureData[FeatureSet.Clo.Enabled].Rows.Add(data == 1);
+            FeatureData[FeatureSet.CloMultiChannel.Enabled].Rows.Add(data == 1);
         }
 
         protected override void HandleValuesData(CommunicationMessage message)

@@ -1,4 +1,5 @@
 using CommLayer;
+using CommLayerInterface;
 using DeviceLayerInterface;
 using FeatureGenerics.DataHandler;
 using FeatureGenerics.Interfaces;
@@ -30,7 +31,7 @@ namespace FeatureCloMultiChannel
 			// a null script.
 			if (scriptId == ResourceLookup.bd(31091))
 			{
-				return new CloMultiChannelScript2(commManager);
+				return new CloMultiChannelCommScript(commManager);
 			}
 			return null;
 		}
