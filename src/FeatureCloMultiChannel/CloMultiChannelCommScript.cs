@@ -18,8 +18,8 @@ namespace FeatureCloMultiChannel
     {
         private const ushort FEATURE_MB = 49412;
         
-        private const byte FEATUTE_ENABLED_ADDR = 4;
-        private const byte FEATUTE_START_ADDRESS = 5;
+        private const byte FEATURE_ENABLED_ADDR = 4;
+        private const byte FEATURE_START_ADDRESS = 5;
 
         internal const byte SCENES_PER_CHANNEL = 8;
         private const byte SCENE_SIZE = 2;
@@ -40,7 +40,7 @@ namespace FeatureCloMultiChannel
 
         protected override void ReadEnabledData(NetworkLayout.NetworkNode node)
         {
-            ReadMemoryBank(FEATURE_MB, FEATUTE_ENABLED_ADDR, 1, HandleEnabledData, node); 
+            ReadMemoryBank(FEATURE_MB, FEATURE_ENABLED_ADDR, 1, HandleEnabledData, node); 
         }
 
         protected override void WriteEnabledData(bool enabled, NetworkLayout.NetworkNode node)
@@ -51,7 +51,7 @@ namespace FeatureCloMultiChannel
             // Writes are only made between an unlock and a lock of the bank, and the lock follows
             // the write in both write methods.
             UnlockMemoryBank(FEATURE_MB, node);
-            WriteMemoryBank(FEATURE_MB, FEATUTE_ENABLED_ADDR, writeData, node);
+            WriteMemoryBank(FEATURE_MB, FEATURE_ENABLED_ADDR, writeData, node);
             LockMemoryBank(FEATURE_MB, node);
         }
 
@@ -61,7 +61,7 @@ namespace FeatureCloMultiChannel
             // channels that is 6 * 8 * 2 + 1 = 97 bytes. The byte cast wraps once the result
             // passes 255, which happens from 16 channels on.
             byte messageLength = (byte)((numberOfChannels * SCENES_PER_CHANNEL * SCENE_SIZE) + 1);
-            ReadMemoryBank(FEATURE_MB, FEATUTE_START_ADDRESS, messageLength, HandleValuesData, node);
+            ReadMemoryBank(FEATURE_MB, FEATURE_START_ADDRESS, messageLength, HandleValuesData, node);
         }
 
         protected override void WriteValuesData(byte numberOfActiveChannels, List<List<CloScene>> channels, byte numberOfChannels, NetworkLayout.NetworkNode node)
@@ -89,7 +89,7 @@ namespace FeatureCloMultiChannel
             }
 
             UnlockMemoryBank(FEATURE_MB, node);
-            WriteMemoryBank(FEATURE_MB, FEATUTE_START_ADDRESS, writeData, node);
+            WriteMemoryBank(FEATURE_MB, FEATURE_START_ADDRESS, writeData, node);
             LockMemoryBank(FEATURE_MB, node);
         }
 
