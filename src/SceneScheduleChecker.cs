@@ -57,42 +57,41 @@ internal static class SceneScheduleChecker
             return;
         }
 
-        var previousValue = 0;
+        var index = 0;
         var workingHours = 0;
         var dimLevel = 0;
-        var sbLoop = new StringBuilder();
+        var messages = new StringBuilder();
 
         foreach (var scene in channel.Parameters)
         {
-            // previousValue is the 0-based scene index, so previousValue + 1 is the 1-based scene
-            // number used in messages.
-            if(previousValue == 0)
+            // index + 1 is the 1-based scene number used in messages.
+            if(index == 0)
             {
                 if(scene.WorkingHours.Value != 0)
                 {
                     // The first scene's error is set on its WorkingHours field, while later errors
                     // are collected and reported on the channel.
-                    scene.WorkingHours.StatusMessage = string.Format(Strings.CLOIncorrectWorkingHours0, previousValue + 1);
+                    scene.WorkingHours.StatusMessage = string.Format(Strings.CLOIncorrectWorkingHours0, index + 1);
                     scene.WorkingHours.Status = ParameterStatus.Incorrect;
                 }
             }
             else if(scene.WorkingHours.Value < workingHours)
             {
-                sbLoop.Append(string.Format(Strings.CLOIncorrectWorkingHoursHigher, previousValue + 1));
+                messages.Append(string.Format(Strings.CLOIncorrectWorkingHoursHigher, index + 1));
             }
             else if(scene.WorkingHours.Value == workingHours && scene.DimLevel.Value != dimLevel) 
             {
-                sbLoop.Append(string.Format(Strings.CLOIncorrectWorkingHoursSame, previousValue + 1));
+                messages.Append(string.Format(Strings.CLOIncorrectWorkingHoursSame, index + 1));
             }
 
             workingHours = scene.WorkingHours.Value;
             dimLevel = scene.DimLevel.Value;
-            previousValue = previousValue + 1;
+            index = index + 1;
         }
 
-        if(sbLoop.Length > 0)
+        if(messages.Length > 0)
         {
-            channel.StatusMessage = sbLoop.ToString();
+            channel.StatusMessage = messages.ToString();
             channel.Status = ParameterStatus.Incorrect;
         }
     }
