@@ -104,7 +104,7 @@ namespace FeatureCloMultiChannel
         {
             // Keys are byte offsets where each channel's block begins in the reply. Channel two
             // starts at 1 + 16 = 17, channel three at 33, and so on.
-            Dictionary<int, string> ChannelFieldNames = new Dictionary<int, string>
+            Dictionary<int, string> channelFieldNames = new Dictionary<int, string>
             {
                 {1, FeatureSet.CloMultiChannel.ChannelOneSettings},
                 {1 + 1 * SCENES_PER_CHANNEL * SCENE_SIZE, FeatureSet.CloMultiChannel.ChannelTwoSettings},
@@ -122,8 +122,8 @@ namespace FeatureCloMultiChannel
             // contains it. The loop assumes the data after the count byte has an even length.
             for (int offset = 1; offset < message.Data.Length; offset += SCENE_SIZE)
             {
-                if (ChannelFieldNames.ContainsKey(offset))
-                    channelName = ChannelFieldNames[offset];
+                if (channelFieldNames.ContainsKey(offset))
+                    channelName = channelFieldNames[offset];
 
                 FeatureData[channelName].Rows.Add(message.Data[offset], message.Data[offset + 1]);
             }

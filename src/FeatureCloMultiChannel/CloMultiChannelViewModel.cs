@@ -36,7 +36,7 @@ namespace FeatureCloMultiChannel
         {
             _enabled = false;
 
-            // These defaults match the initializer's step value and default dim level and time.
+            // These defaults match the initializer's step value and default dim level and max time.
             // The initializer overwrites them from device properties when those are present.
             StepValue = 15;
             MaxBurningHours = 65535;

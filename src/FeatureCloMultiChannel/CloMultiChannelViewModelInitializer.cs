@@ -13,7 +13,7 @@ namespace FeatureCloMultiChannel
         /// power level.
         /// </summary>
         private const int DefaultDimLevel = 254;
-        private const int DefaultTime = 65535;
+        private const int DefaultMaxTime = 65535;
         private const int DefaultStepValue = 15;
 
         /// <summary>
@@ -36,7 +36,7 @@ namespace FeatureCloMultiChannel
 
         private static void ApplyDeviceProperties(IPropertiesCloMultiChannel properties, CloMultiChannelViewModelData model)
         {
-            int maxOutputlevel = DefaultDimLevel;
+            int maxOutputLevel = DefaultDimLevel;
 
             if (properties != null)
             {
@@ -58,16 +58,16 @@ namespace FeatureCloMultiChannel
                 if (properties.MultiChannelMaxNumberOfChannels.HasValue)
                     model.NumberOfChannels = (byte)properties.MultiChannelMaxNumberOfChannels.Value;
 
-                maxOutputlevel = (properties.MaxPowerLevel.HasValue) ? (model.MaxDimLevel) : DefaultDimLevel;
+                maxOutputLevel = properties.MaxPowerLevel.HasValue ? model.MaxDimLevel : DefaultDimLevel;
             }
              
             // Builds eight scenes spaced one step apart: with step 15, the working hours are 0,
             // 15, 30, ... 105. Scenes are appended to whatever the schedules already hold.
             for (int sceneIndex = 0; sceneIndex < CloMultiChannelCommScript.SCENES_PER_CHANNEL; sceneIndex++)
             {
-                CLOScene scene = new CLOScene(model.StepValue, DefaultTime, maxOutputlevel);
+                CLOScene scene = new CLOScene(model.StepValue, DefaultMaxTime, maxOutputLevel);
                 scene.WorkingHours.Value = model.StepValue * sceneIndex;
-                scene.DimLevel.Value = maxOutputlevel;
+                scene.DimLevel.Value = maxOutputLevel;
 
                 // Each channel gets its own copy of the scene, so a change to one channel's scene
                 // stays in that channel.
