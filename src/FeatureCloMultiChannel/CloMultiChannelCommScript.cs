@@ -66,9 +66,8 @@ namespace FeatureCloMultiChannel
 
         protected override void WriteValuesData(byte numberOfActiveChannels, List<List<CloScene>> channels, byte numberOfChannels, NetworkLayout.NetworkNode node)
         {
-            byte[] writeData;
             byte messageLength = (byte)((numberOfChannels * SCENES_PER_CHANNEL * SCENE_SIZE) + 1);
-            writeData = new byte[messageLength];
+            byte[] writeData = new byte[messageLength];
             // The first byte holds the active-channel count and the scene pairs follow it, the
             // same layout ReadValuesData reads back.
             writeData[0] = numberOfActiveChannels;

@@ -123,9 +123,7 @@ namespace FeatureCloMultiChannel
 
         public override object Clone()
         {
-            CloMultiChannelViewModelData cloneModel = new CloMultiChannelViewModelData(this);
-
-            return cloneModel;
+            return new CloMultiChannelViewModelData(this);
         }
 
         public override bool EqualsViewModelFromDevice(FeatureViewModel other, bool compareEnable, bool compareConfiguration)
